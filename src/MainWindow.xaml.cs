@@ -247,6 +247,7 @@ namespace WpfClock
         private void Show(object sender, EventArgs e)
         {
             this.Visibility = Visibility.Visible;
+            this.WindowState = WindowState.Normal;
             this.Activate();
         }
         private void Hide(object sender, EventArgs e)
