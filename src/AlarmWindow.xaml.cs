@@ -42,6 +42,7 @@ namespace WpfClock
             dt.Interval = System.TimeSpan.FromMilliseconds(300);
             dt.Tick += TimerEventHandler;
             dt.Start();
+            this.Closed += delegate { dt.Stop(); };
             this.DataContext = this;
             // One direct call fills Timer2 at once, so the time shows before the first tick.
             TimerEventHandler(null, null);
@@ -55,6 +56,7 @@ namespace WpfClock
             dt.Interval = System.TimeSpan.FromMilliseconds(300);
             dt.Tick += TimerEventHandler;
             dt.Start();
+            this.Closed += delegate { dt.Stop(); };
             this.DataContext = this;
             TimerEventHandler(null, null);
 

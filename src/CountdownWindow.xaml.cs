@@ -186,9 +186,14 @@ namespace WpfClock
             // sounds folder.
             string path = System.Environment.CurrentDirectory + "//sounds//" + "ddd.wav";
             System.Media.SoundPlayer sd = new System.Media.SoundPlayer(path);
-            sd.Play();
-            sd.Play();
-            sd.Play();
+            // Each Play would cut off the one before, so the three plays run one after another
+            // away from the UI thread.
+            System.Threading.ThreadPool.QueueUserWorkItem(delegate
+            {
+                sd.PlaySync();
+                sd.PlaySync();
+                sd.PlaySync();
+            });
         }
 
         /// <summary>

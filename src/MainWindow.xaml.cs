@@ -50,6 +50,7 @@ namespace WpfClock
         public DateTime resumet;
         public DateTime stopt2;
         public DateTime resumet2;
+        public DateTime lasttick;
         private DispatcherTimer timer2 = null;
         private DispatcherTimer timer3 = null;
         public AlarmWindow alarmdialog;
@@ -297,7 +298,9 @@ namespace WpfClock
             //整点报时
             if (zdbs.IsChecked == true)
             {
-                if (now.Minute == 0 && now.Second == 0)
+                // Only the first tick in second zero gives a notice, the one after a tick in
+                // another second.
+                if (now.Minute == 0 && now.Second == 0 && lasttick.Second != 0)
                 {
                     notification("现在时间" + now.Hour.ToString() + "点整", "");
                 }
@@ -306,7 +309,7 @@ namespace WpfClock
 
             if (bdbs.IsChecked == true)
             {
-                if (now.Minute == 30 && now.Second == 0)
+                if (now.Minute == 30 && now.Second == 0 && lasttick.Second != 0)
                 {
                     notification("现在时间" + now.Hour.ToString() + "时" + now.Minute.ToString() + "分", "");
                 }
@@ -330,6 +333,7 @@ namespace WpfClock
                     }
                 }
             }
+            lasttick = now;
 
 
         }
@@ -344,12 +348,9 @@ namespace WpfClock
             //判断输入是否符合时间
             int hour;
             int min;
-            // TryParse sets 0 on failure, so only the empty-text test below tells a blank box from
-            // "0".
-            Int32.TryParse(text_hour, out hour);
-            Int32.TryParse(text_min, out min);
-
-            if (text_hour == "" || text_min == "")
+            // TryParse fails on empty text and on text that is not a number, such as a space or
+            // pasted letters, and both ask for a time again.
+            if (!Int32.TryParse(text_hour, out hour) || !Int32.TryParse(text_min, out min))
             {
 
                 System.Windows.Forms.MessageBox.Show("请输入时间", "提示", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Question);
@@ -386,10 +387,10 @@ namespace WpfClock
             aimtime = new DateTime(now.Year, now.Month, now.Day, hour, min, 0);
 
             TimeSpan off = aimtime - now;
-            // The alarm is for today only. A time passed by a minute or more gives a negative
-            // minute or hour part and is refused with fail.wav. Example: at 14:10, setting 09:00
-            // gives off = -05:10:00.
-            if ((off.Minutes >= 0) && (off.Hours >= 0))
+            // The alarm is for today only. A time already passed, even by seconds within the
+            // current minute, is refused with fail.wav, since the tick test would never meet it.
+            // Example: at 14:10, setting 09:00 gives off = -05:10:00.
+            if (off >= TimeSpan.Zero)
             {
                 Isalarmon = true;
                 alarm.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("pack://application:,,,/WpfClock;Component/Images/alarm2.png"));
@@ -412,12 +413,7 @@ namespace WpfClock
         {
             notification("设定的时间到了！", alarmnote);
 
-            string mp3temppath = System.Environment.CurrentDirectory + "//sounds//ddd.wav";
-
-            SoundPlayer player = new SoundPlayer(mp3temppath);
-            player.Play();
-            player.Play();
-            player.Play();
+            ddd();
 
 
             alarm.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("pack://application:,,,/WpfClock;Component/Images/alarm1.png"));
@@ -435,8 +431,8 @@ namespace WpfClock
             System.Windows.Media.Brush backgrdColor_brush = Str2brush(acolor);
             alarmdialog = new AlarmWindow(backgrdColor_brush);
             alarmdialog.Show();
-            // Every opened window stays in the static list, and CheckBox_Unchecked closes all of
-            // them.
+            // Every opened window joins the static list, and CheckBox_Unchecked closes all of
+            // them and empties it.
             AlarmWindowList.Add(alarmdialog);
 
             if (atmcheck.IsChecked == true)
@@ -454,6 +450,7 @@ namespace WpfClock
             {
                 item.Close();
             }
+            AlarmWindowList.Clear();
             atmcheck.IsEnabled = false;
         }
 
@@ -662,6 +659,7 @@ namespace WpfClock
             {
                 item.Close();
             }
+            StopWindowList.Clear();
 
             // Setting IsChecked to false raises Stop_OutControl_CheckBox_Unchecked if the box was
             // checked, and that handler still reaches the last stopdialog after it closed.
@@ -812,9 +810,14 @@ namespace WpfClock
         {
             string mytemppath = System.Environment.CurrentDirectory + "//sounds//ddd.wav";
             SoundPlayer player = new SoundPlayer(mytemppath);
-            player.Play();
-            player.Play();
-            player.Play();
+            // Each Play would cut off the one before, so the three plays run one after another
+            // away from the UI thread.
+            ThreadPool.QueueUserWorkItem(delegate
+            {
+                player.PlaySync();
+                player.PlaySync();
+                player.PlaySync();
+            });
         }
         private void countrestart()
         {
@@ -881,6 +884,7 @@ namespace WpfClock
             {
                 item.Close();
             }
+            CountdownWindowList.Clear();
 
             // As with the stopwatch, this raises Countdown_OutControl_CheckBox_Unchecked on the
             // last countdowndialog.
