@@ -109,29 +109,29 @@ namespace WpfClock
 
             if (out_startbtn.Content.ToString() == "Start")
             {
-                int a, b, c;
+                int hour, min, sec;
                 // TryParse leaves 0 on failure, so empty fields are caught by the string test
                 // below.
-                int.TryParse(th, out a);
-                int.TryParse(tm, out b);
-                int.TryParse(ts, out c);
+                int.TryParse(th, out hour);
+                int.TryParse(tm, out min);
+                int.TryParse(ts, out sec);
                 if (th == "" || tm == "" || ts == "")
                 {
                     System.Windows.Forms.MessageBox.Show("请输入时间", "提示", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Question);
                 }
-                else if ((a == 0) && (b == 0) &&  (c == 0))
+                else if ((hour == 0) && (min == 0) &&  (sec == 0))
                 {
                     System.Windows.Forms.MessageBox.Show("请输入时间", "提示", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Question);
                 }
-                else if (!(a >= 0 && a <= 23 && b >= 0 && b <= 59))
+                else if (!(hour >= 0 && hour <= 23 && min >= 0 && min <= 59))
                 {
                     System.Windows.Forms.MessageBox.Show("输入正确的时间是，24小时制", "提示", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Question);
                 }
                 else
                 {
                     recordtime2 = DateTime.Now;
-                    // Days are 0, so a=1, b=5, c=30 gives 01:05:30.
-                    countall = new System.TimeSpan(0, a, b, c, 0);
+                    // Days are 0, so hour=1, min=5, sec=30 gives 01:05:30.
+                    countall = new System.TimeSpan(0, hour, min, sec, 0);
                     timer4.Start();
 
                     out_startbtn.Content = "Stop";
@@ -154,8 +154,8 @@ namespace WpfClock
                 resumet2 = System.DateTime.Now;
                 // Adds the paused span to the running total. A pause from 10:00:05 to 10:00:20
                 // adds 15 s.
-                TimeSpan tempnum = resumet2 - stopt2;
-                stoptime2 = stoptime2 + tempnum;
+                TimeSpan off = resumet2 - stopt2;
+                stoptime2 = stoptime2 + off;
 
                 out_startbtn.Content = "Stop";
             }

@@ -184,8 +184,8 @@ namespace WpfClock
             System.Windows.Forms.MenuItem exit = new System.Windows.Forms.MenuItem("Exit");
             exit.Click += new EventHandler(Close);
 
-            System.Windows.Forms.MenuItem[] childen = new System.Windows.Forms.MenuItem[] { open, hide, exit };
-            notifyIcon.ContextMenu = new System.Windows.Forms.ContextMenu(childen);
+            System.Windows.Forms.MenuItem[] children = new System.Windows.Forms.MenuItem[] { open, hide, exit };
+            notifyIcon.ContextMenu = new System.Windows.Forms.ContextMenu(children);
             notifyIcon.MouseDoubleClick += delegate (object sender, System.Windows.Forms.MouseEventArgs e)
             {
                 // Only a left double-click reopens the window, and the right button is left to the
@@ -196,11 +196,11 @@ namespace WpfClock
 
 
             //加载时间信息
-            string temppath = System.Environment.CurrentDirectory + "//advanced.ini";
+            string inipath = System.Environment.CurrentDirectory + "//advanced.ini";
             // The ini file and sounds are found through the current directory, but the tray icon
             // uses the startup path. The two differ when the program is started from another
             // working directory.
-            timezone = OperateIniFile.read("TimeInfo", "TimeZone", "China Standard Time", temppath);
+            timezone = OperateIniFile.read("TimeInfo", "TimeZone", "China Standard Time", inipath);
 
             //加载颜色信息
             colorset();
@@ -222,25 +222,25 @@ namespace WpfClock
         private void colorset()
         {
             //预设界面的颜色，，主要是分为各个区块，，区块分为2个部份，，一个是最外面的，，赐给这一部份颜色，，还有有里面个部份的颜色，，
-            string temppath = System.Environment.CurrentDirectory + "//advanced.ini";
-            acolor = OperateIniFile.read("Color", "acolor", "#FFCBCAC9", temppath);
+            string inipath = System.Environment.CurrentDirectory + "//advanced.ini";
+            acolor = OperateIniFile.read("Color", "acolor", "#FFCBCAC9", inipath);
 
             // The ccolor field reads ini key "scolor" and scolor reads "ccolor". ccolor colors the
             // countdown window and scolor the stopwatch window, so match ini edits to that.
-            ccolor = OperateIniFile.read("Color", "scolor", "#FFCBCAC9", temppath);
+            ccolor = OperateIniFile.read("Color", "scolor", "#FFCBCAC9", inipath);
 
-            scolor = OperateIniFile.read("Color", "ccolor", "#FFCBCAC9", temppath);
+            scolor = OperateIniFile.read("Color", "ccolor", "#FFCBCAC9", inipath);
 
-            string scolorin = OperateIniFile.read("ColorIn", "scolorin", "#FFCBCAC9", temppath);
+            string scolorin = OperateIniFile.read("ColorIn", "scolorin", "#FFCBCAC9", inipath);
             sboederin.Background = Str2brush(scolorin);
 
-            string ccolorin = OperateIniFile.read("ColorIn", "ccolorin", "#FFCBCAC9", temppath);
+            string ccolorin = OperateIniFile.read("ColorIn", "ccolorin", "#FFCBCAC9", inipath);
             cboederin.Background = Str2brush(ccolorin);
 
-            string acolorin1 = OperateIniFile.read("ColorIn", "acolorin1", "#D0272E38", temppath);
+            string acolorin1 = OperateIniFile.read("ColorIn", "acolorin1", "#D0272E38", inipath);
             aborderin1.Background = Str2brush(acolorin1);
 
-            string acolorin2 = OperateIniFile.read("ColorIn", "acolorin2", "#FF0F1620", temppath);
+            string acolorin2 = OperateIniFile.read("ColorIn", "acolorin2", "#FF0F1620", inipath);
             aborderin2.Background = Str2brush(acolorin2);
 
         }
@@ -287,8 +287,8 @@ namespace WpfClock
             TimeZoneInfo targetZone = TimeZoneInfo.FindSystemTimeZoneById(timezone);
             // Only the HH:mm:ss text uses the configured zone. AM/PM, weekday, date, the hourly
             // and half-hourly notices and the alarm all use local time.
-            DateTime onlita = TimeZoneInfo.ConvertTime(now, targetZone);
-            Timer = onlita.ToString("HH:mm:ss");
+            DateTime zonetime = TimeZoneInfo.ConvertTime(now, targetZone);
+            Timer = zonetime.ToString("HH:mm:ss");
             // en-US is fixed so AM/PM and weekday names are English whatever the system culture
             // is.
             TTM = now.ToString("tt", CultureInfo.CreateSpecificCulture("en-US"));
@@ -395,15 +395,15 @@ namespace WpfClock
                 Isalarmon = true;
                 alarm.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("pack://application:,,,/WpfClock;Component/Images/alarm2.png"));
 
-                string mp3temppath = System.Environment.CurrentDirectory + "//sounds//success.wav";
-                SoundPlayer soundplayer = new SoundPlayer(mp3temppath);
+                string soundpath = System.Environment.CurrentDirectory + "//sounds//success.wav";
+                SoundPlayer soundplayer = new SoundPlayer(soundpath);
                 soundplayer.Play();
 
             }
             else
             {
-                string mp3temppath = System.Environment.CurrentDirectory + "//sounds//fail.wav";
-                SoundPlayer soundplayer = new SoundPlayer(mp3temppath);
+                string soundpath = System.Environment.CurrentDirectory + "//sounds//fail.wav";
+                SoundPlayer soundplayer = new SoundPlayer(soundpath);
                 soundplayer.Play();
 
             }
@@ -808,8 +808,8 @@ namespace WpfClock
 
         private void ddd()
         {
-            string mytemppath = System.Environment.CurrentDirectory + "//sounds//ddd.wav";
-            SoundPlayer player = new SoundPlayer(mytemppath);
+            string soundpath = System.Environment.CurrentDirectory + "//sounds//ddd.wav";
+            SoundPlayer player = new SoundPlayer(soundpath);
             // Each Play would cut off the one before, so the three plays run one after another
             // away from the UI thread.
             ThreadPool.QueueUserWorkItem(delegate

@@ -122,8 +122,8 @@ namespace WpfClock
                 out_startbtn.Content = "Stop";
                 out_resumet = System.DateTime.Now;
                 // Paused from 10:00:10 to 10:00:30 adds 20 s.
-                TimeSpan tempnum = out_resumet - out_stopt;
-                out_stoptime = out_stoptime + tempnum;
+                TimeSpan off = out_resumet - out_stopt;
+                out_stoptime = out_stoptime + off;
 
             }
         }
@@ -133,8 +133,8 @@ namespace WpfClock
             DateTime dt1 = System.DateTime.Now;
             // Started at 10:00:00 with 20 s paused, 10:01:00 shows 00:00:40. hh shows only the
             // hours part, so days are dropped after 24 h.
-            System.TimeSpan remaint = dt1 - out_currenttime - out_stoptime;
-            Timer3 = remaint.ToString("hh\\:mm\\:ss\\:fff");
+            System.TimeSpan elapsed = dt1 - out_currenttime - out_stoptime;
+            Timer3 = elapsed.ToString("hh\\:mm\\:ss\\:fff");
         }
 
         private void out_restart_click(object sender, RoutedEventArgs e)
