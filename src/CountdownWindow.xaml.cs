@@ -43,8 +43,8 @@ namespace WpfClock
         /// countall is the requested duration and stoptime2 is the total paused time.
         /// TimerEventHandler3 needs both.
         /// </summary>
-        public TimeSpan countall = new TimeSpan(0, 0, 0, 0, 0);
-        public TimeSpan stoptime2 = new TimeSpan(0, 0, 0, 0, 0);
+        public TimeSpan countall = TimeSpan.Zero;
+        public TimeSpan stoptime2 = TimeSpan.Zero;
 
         public CountdownWindow()
         {
@@ -218,7 +218,7 @@ namespace WpfClock
 
                 this.out_startbtn.Content = "Start";
                 this.timer4 = null;
-            stoptime2 = new System.TimeSpan(0, 0, 0, 0, 0);
+            stoptime2 = TimeSpan.Zero;
 
         }
 

@@ -40,9 +40,9 @@ namespace WpfClock
         /// stoptime is the stopwatch's total paused time. stoptime2 is the same for the countdown,
         /// and countall is the countdown length.
         /// </summary>
-        public TimeSpan stoptime = new TimeSpan(0, 0, 0, 0, 0);
-        public TimeSpan countall = new TimeSpan(0, 0, 0, 0, 0);
-        public TimeSpan stoptime2 = new TimeSpan(0, 0, 0, 0, 0);
+        public TimeSpan stoptime = TimeSpan.Zero;
+        public TimeSpan countall = TimeSpan.Zero;
+        public TimeSpan stoptime2 = TimeSpan.Zero;
         public DateTime aimtime;
         public DateTime recordtime;
         public DateTime recordtime2;
@@ -619,7 +619,7 @@ namespace WpfClock
 
                 startbtn.Content = "Start";
                 timer2 = null;
-                stoptime = new TimeSpan(0, 0, 0, 0, 0);
+                stoptime = TimeSpan.Zero;
             }
             //如果打开，也回到开始的时候
             if (outshow.IsChecked == true)
@@ -826,7 +826,7 @@ namespace WpfClock
 
             startbtn2.Content = "Start";
             timer3 = null;
-            stoptime2 = new TimeSpan(0, 0, 0, 0, 0);
+            stoptime2 = TimeSpan.Zero;
         }
 
 
@@ -843,7 +843,7 @@ namespace WpfClock
 
                 startbtn2.Content = "Start";
                 timer3 = null;
-                stoptime2 = new TimeSpan(0, 0, 0, 0, 0);
+                stoptime2 = TimeSpan.Zero;
             }
             //如果打开，也回到开始的时候
             if (outshow2.IsChecked == true)

@@ -40,7 +40,7 @@ namespace WpfClock
         /// <summary>
         /// Total paused time, subtracted from wall-clock elapsed time.
         /// </summary>
-        public TimeSpan out_stoptime = new TimeSpan(0, 0, 0, 0, 0);
+        public TimeSpan out_stoptime = TimeSpan.Zero;
 
         public StopWatchWindow()
         {
@@ -157,7 +157,7 @@ namespace WpfClock
                 this.out_startbtn.Content = "Start";
                 this.Timer2 = null;
 
-                out_stoptime = new System.TimeSpan(0, 0, 0, 0, 0);
+                out_stoptime = TimeSpan.Zero;
             }
         }
 
