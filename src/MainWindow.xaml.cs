@@ -1016,13 +1016,10 @@ namespace WpfClock
 
         public System.Windows.Media.Brush Str2brush(string s)
         {
-            System.Windows.Media.Brush Brush;
             BrushConverter bc = new BrushConverter();
             // ConvertFromString throws on a string it cannot parse, and every ini color passes
             // through here.
-            Brush = (System.Windows.Media.Brush)bc.ConvertFromString(s);
-
-            return Brush;
+            return (System.Windows.Media.Brush)bc.ConvertFromString(s);
         }
 
 
