@@ -82,12 +82,7 @@ namespace WpfClock
 
         private void out_start_click(object sender, RoutedEventArgs e)
         {
-            DateTime time = System.DateTime.Now;
-            string th = count1.Text;
-            string tm = count2.Text;
-            string ts = count3.Text;
-
-            out_start2(time,th,tm,ts);
+            out_start2(System.DateTime.Now, count1.Text, count2.Text, count3.Text);
         }
 
         /// <summary>

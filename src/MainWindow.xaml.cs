@@ -438,9 +438,7 @@ namespace WpfClock
             if (atmcheck.IsChecked == true)
             {
                 // Alpha 00 makes this brush fully transparent.
-                string backgrdColor2 = "#00aabbcc";
-                System.Windows.Media.Brush backgrdColor2_brush = Str2brush(backgrdColor2);
-                alarmdialog.atm(backgrdColor2_brush);
+                alarmdialog.atm(Str2brush("#00aabbcc"));
             }
         }
 
@@ -588,8 +586,7 @@ namespace WpfClock
                 {
                     if (stopdialog.out_startbtn.Content.ToString() == startbtn.Content.ToString())
                     {
-                        DateTime stop = DateTime.Now;
-                        stopdialog.out_start(stop);
+                        stopdialog.out_start(DateTime.Now);
                     }
                 }
             }
@@ -647,9 +644,7 @@ namespace WpfClock
 
             if (stmcheck.IsChecked == true)
             {
-                string backgrdColor2 = "#00aabbcc";
-                System.Windows.Media.Brush backgrdColor2_brush = Str2brush(backgrdColor2);
-                stopdialog.stm(backgrdColor2_brush);
+                stopdialog.stm(Str2brush("#00aabbcc"));
             }
         }
 
@@ -777,8 +772,7 @@ namespace WpfClock
                 {
                     if (countdowndialog.out_startbtn.Content.ToString() == startbtn2.Content.ToString())
                     {
-                        DateTime stop2 = DateTime.Now;
-                        countdowndialog.out_start2(stop2, th, tm, ts);
+                        countdowndialog.out_start2(DateTime.Now, th, tm, ts);
                     }
                 }
             }
@@ -872,9 +866,7 @@ namespace WpfClock
 
             if (ctmcheck.IsChecked == true)
             {
-                string backgrdColor2 = "#00aabbcc";
-                System.Windows.Media.Brush backgrdColor2_brush = Str2brush(backgrdColor2);
-                countdowndialog.ctm(backgrdColor2_brush);
+                countdowndialog.ctm(Str2brush("#00aabbcc"));
             }
         }
 
@@ -947,9 +939,7 @@ namespace WpfClock
 
         private void atm(object sender, RoutedEventArgs e)
         {
-            string backgrdColor = "#00aabbcc";
-            System.Windows.Media.Brush backgrdColor_brush = Str2brush(backgrdColor);
-            alarmdialog.atm(backgrdColor_brush);
+            alarmdialog.atm(Str2brush("#00aabbcc"));
         }
 
         private void unatm(object sender, RoutedEventArgs e)
@@ -959,9 +949,7 @@ namespace WpfClock
 
         private void ctm(object sender, RoutedEventArgs e)
         {
-            string backgrdColor = "#00aabbcc";
-            System.Windows.Media.Brush backgrdColor_brush = Str2brush(backgrdColor);
-            countdowndialog.ctm(backgrdColor_brush);
+            countdowndialog.ctm(Str2brush("#00aabbcc"));
         }
 
         private void unctm(object sender, RoutedEventArgs e)
@@ -971,9 +959,7 @@ namespace WpfClock
 
         private void stm(object sender, RoutedEventArgs e)
         {
-            string backgrdColor = "#00aabbcc";
-            System.Windows.Media.Brush backgrdColor_brush = Str2brush(backgrdColor);
-            stopdialog.stm(backgrdColor_brush);
+            stopdialog.stm(Str2brush("#00aabbcc"));
         }
 
         private void unstm(object sender, RoutedEventArgs e)

@@ -77,8 +77,7 @@ namespace WpfClock
         }
         private void out_start_click(object sender, RoutedEventArgs e)
         {
-            DateTime time = System.DateTime.Now;
-            out_start(time);
+            out_start(System.DateTime.Now);
         }
 
         /// <summary>
